@@ -1,0 +1,105 @@
+using UnityEngine;
+
+public class PluginsUI : SingletonBehaviour<PluginsUI>
+{
+    public GameObject leaderboards, ads, share, moreGames, restore,reward,rewardOk;
+
+    public UITexture sharedTexture;
+
+    // Use this for initialization
+    void Awake()
+    {
+       
+        // A finished rewarded video opens the reward popup; the OK button closes it.
+        Plugins.OnVideoFinished += delegate
+        {
+            reward.SetActive(true);
+
+        };
+
+        // Shows the shared screenshot once it has been taken.
+        FacebookController.ScreenshotTaken += delegate
+        {
+            Debug.Log(2143);
+            sharedTexture.mainTexture = (Texture)SingletonBehaviour<FacebookController>.instance.sharetex;
+        
+    };
+
+        UIEventListener.Get(ads).onClick = delegate (GameObject b)
+        {
+
+            SingletonBehaviour<Plugins>.instance.ShowVideo();
+
+
+        };
+
+
+        UIEventListener.Get(leaderboards).onClick = delegate (GameObject b)
+        {
+            SingletonBehaviour<GooglePlayController>.instance.ShowLeaderboards();
+
+        };
+
+        UIEventListener.Get(restore).onClick = delegate (GameObject b)
+        {
+            SingletonBehaviour<ShopController>.instance.RestorePuchases();
+
+        };
+
+        UIEventListener.Get(rewardOk).onClick = delegate (GameObject b)
+        {
+            reward.SetActive(false);
+
+        };
+
+
+
+        UIEventListener.Get(share).onClick = delegate (GameObject b)
+        {
+
+            SingletonBehaviour<FacebookController>.instance.PostScore(null);
+
+
+        };
+        // Runs when the session count is a multiple of 5, including 0 when it has never been
+        // stored.
+        if (PlayerPrefs.GetInt("GameSession", 0)%5==0)
+        {
+            print("Moar Games time");
+            MoreGamesController.instance.FetchMoreGamesData();
+
+        }
+
+
+        // Subscribed on every Awake, so reloads of this scene stack handlers on the same
+        // controller instance.
+        MoreGamesController.instance.OnMoreGamesDownloaded += delegate
+        {
+
+            // Unity's null check is false after the button is destroyed, e.g. by a scene change
+            // before the download ends.
+            if (moreGames)
+                moreGames.SetActive(true);
+
+            if (moreGames)
+                moreGames.GetComponent<UITexture>().mainTexture = MoreGamesController.instance.gameIcon;
+
+
+            UIEventListener.Get(moreGames).onClick = delegate (GameObject b)
+            {
+
+                Application.OpenURL(MoreGamesController.instance.link);
+
+
+            };
+
+
+
+        };
+
+    }
+
+
+
+
+}
