@@ -236,7 +236,7 @@ public class ButtonScript : MonoBehaviour {
 
 		// Triggers only when the selection state flips, not every frame.
 		if(prevSelection != selected)
-			anim.SetTrigger(selected ? "Select" : "UnSelected");
+			anim.SetTrigger(selected ? "Select" : "UnSelect");
 
 	}
 }

@@ -58,9 +58,11 @@ public class ShopController : SingletonBehaviour<ShopController>
     {
     };
 
+    // Refreshes the skin the shop shows; with none shown yet (a purchase consumed at start) there is nothing to refresh.
     public System.Action OnConsumed = delegate
     {
-        GameObject.Find(shopIndex).GetComponent<ButtonScript>().OnBought();
+        if (shopIndex != null)
+            GameObject.Find(shopIndex).GetComponent<ButtonScript>().OnBought();
     };
 
     private static readonly Dictionary<ShopProductsEnum, ShopProduct> shopProducts = new Dictionary<ShopProductsEnum, ShopProduct>()
