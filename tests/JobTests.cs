@@ -143,6 +143,7 @@ public class JobTests : GameTest
 		Assert.True(Find("JellySkin_10").GetComponent<ButtonScript>().anim.GetBool("Select"));
 		Assert.Equal("Jelly 10", Text("SkinName"));
 		Assert.Contains("Sound: Select 10", Log);
+		Assert.False(Find("JellySkin_01").GetComponent<ButtonScript>().anim.GetBool("UnSelected"));
 		Click("Submit");
 		Assert.Equal(9, PlayerPrefs.GetInt("Skin"));
 		Assert.Equal((int)AwesomeGenerator.Worlds.Noir, PlayerPrefs.GetInt("World"));
@@ -205,6 +206,7 @@ public class JobTests : GameTest
 	public void J12_LoggingInFillsTheFriendsLeaderboard()
 	{
 		FacebookServer.AddScore("2", "Ann", 500);
+		FacebookServer.AddScore("3", "Bob", 900);
 		Play();
 		Die();
 		Assert.True(Find("MyScore"));
@@ -212,9 +214,9 @@ public class JobTests : GameTest
 		Wait(0.1f);
 		Assert.False(Find("MyScore"));
 		Assert.False(Find("Login"));
-		var row = Find("Leaderboard").transform.GetChild(0);
-		Assert.Equal(new[] { "Ann", "1", "500" }, Enumerable.Range(0, 3).Select(i => row.GetChild(i).GetComponent<UILabel>().text));
-		Assert.Equal("2", row.GetChild(3).GetComponent<UITexture>().mainTexture.name);
+		var rows = Find("Leaderboard").transform.Cast<Transform>().ToList();
+		Assert.Equal(new[] { "Bob 1 900", "Ann 2 500" }, rows.Select(r => string.Join(" ", Enumerable.Range(0, 3).Select(i => r.GetChild(i).GetComponent<UILabel>().text))));
+		Assert.Equal("3", rows[0].GetChild(3).GetComponent<UITexture>().mainTexture.name);
 		Assert.Equal(PlayerPrefs.GetInt("Score"), FacebookServer.scores[FacebookServer.PlayerId].score);
 	}
 
