@@ -142,7 +142,8 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string deviceUniqueIdentifier => Environment.MachineName.GetHashCode().ToString("x8");
+		public static string deviceUniqueIdentifier =>
+			Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant();
 	}
 
 	public class Texture : Object
