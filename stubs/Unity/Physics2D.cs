@@ -97,13 +97,13 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			var colliders = Colliders();
+			var solid = colliders.Where(c => !c.isTrigger && c.attachedRigidbody is null).ToList();
 			foreach (var body in colliders.Select(c => c.attachedRigidbody).Where(b => b is not null).Distinct().ToList())
 			{
 				if (body.destroyed || !body.gameObject.activeInHierarchy) continue;
 				body.velocity += body.force / body.mass * dt + gravity * body.gravityScale * dt;
 				body.force = Vector2.zero;
 				var own = body.GetComponents<Collider2D>().Where(c => c.enabled).ToList();
-				var solid = colliders.Where(c => !c.isTrigger && c.attachedRigidbody is null).ToList();
 				var mine = own.Where(c => !c.isTrigger).ToList();
 				var before = mine.Select(c => c.bounds).ToList();
 				body.transform.position += new Vector3(body.velocity.x * dt, 0, 0);
