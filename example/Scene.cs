@@ -323,6 +323,7 @@ public static class Scene
 			return segment;
 		}
 		generator.currentPrefab = Segment("Start", -18, 1, 1, false, false);
+		generator.currentPrefab.GetComponent<AwesomeRandomizer>().visible = true; // saved so: it lies under the player, never free to move
 		var pool = new[] { (1, 1, false, false), (1, 1, false, false), (1, 1, false, false), (1, 1, false, false), (1, 1, true, false), (1, 1, true, false),
 			(1, 2, false, true), (1, 2, false, true), (2, 2, true, false), (2, 2, true, false), (2, 1, false, false), (2, 1, false, false) };
 		for (int i = 0; i < pool.Length; i++)

@@ -73,6 +73,19 @@ public class TrackTests : GameTest
 	}
 
 	[Fact]
+	public void TheStartPieceStaysUnderThePlayerWhateverTheSeed()
+	{
+		for (int seed = 0; seed < 8; seed++)
+		{
+			UnityEngine.Random.InitState(seed);
+			Host.Start();
+			Wait(1);
+			Assert.Equal(-18, Find("Start").transform.position.x);
+			Assert.Equal(-2.5f, Player.transform.position.y, 2);
+		}
+	}
+
+	[Fact]
 	public void SpikeSetsComeAt60_25_10_5AndNotWhileAListIsEmpty()
 	{
 		Launch();
