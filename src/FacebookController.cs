@@ -25,13 +25,8 @@ public class FacebookController : SingletonBehaviour<FacebookController>
 
 	void Awake()
 	{
-		if (instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		DontDestroyOnLoad(gameObject);
-		FB.Init();
+		if (KeepAcrossLoads())
+			FB.Init();
 	}
 
 	/// <summary>

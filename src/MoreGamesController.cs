@@ -21,12 +21,7 @@ public class MoreGamesController : SingletonBehaviour<MoreGamesController>
 
 	void Awake()
 	{
-		if (instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		DontDestroyOnLoad(gameObject);
+		KeepAcrossLoads();
 	}
 
 	public void FetchMoreGamesData()

@@ -13,12 +13,8 @@ public class Plugins : SingletonBehaviour<Plugins>
 
 	void Awake()
 	{
-		if (instance != this)
-		{
-			Destroy(gameObject);
+		if (!KeepAcrossLoads())
 			return;
-		}
-		DontDestroyOnLoad(gameObject);
 		networks = GetComponents<AdsInterface>();
 		PlayerPrefs.SetInt("GameSession", PlayerPrefs.GetInt("GameSession", 0) + 1);
 	}

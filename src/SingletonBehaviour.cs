@@ -19,4 +19,19 @@ public class SingletonBehaviour<T> : MonoBehaviour where T:UnityEngine.MonoBehav
             return _instance;
         }
     }
+
+    /// <summary>
+    /// Keeps the first of these alive across scene reloads; a later one (the reloaded scene's) destroys itself.
+    /// Returns whether this is the one kept.
+    /// </summary>
+    protected bool KeepAcrossLoads()
+    {
+        if (instance != this)
+        {
+            Destroy(gameObject);
+            return false;
+        }
+        DontDestroyOnLoad(gameObject);
+        return true;
+    }
 }

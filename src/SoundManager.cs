@@ -8,12 +8,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 {
 	void Awake()
 	{
-		if (instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		DontDestroyOnLoad(gameObject);
-		GetComponent<AudioSource>().Play();
+		if (KeepAcrossLoads())
+			GetComponent<AudioSource>().Play();
 	}
 }
