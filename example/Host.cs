@@ -37,8 +37,8 @@ public static class Host
 			var words = line.Trim().Split(' ', 2);
 			switch (words[0])
 			{
-				case "tap": EngineHost.Touch(); EngineHost.Frame(FrameTime); break;
-				case "escape": EngineHost.PressKey(KeyCode.Escape); EngineHost.Frame(FrameTime); break;
+				case "tap": Tap(); break;
+				case "escape": Escape(); break;
 				case "click": Click(words[1]); break;
 				case "wait": Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "show": Console.Write(Show()); break;
@@ -46,6 +46,20 @@ public static class Host
 				default: Console.WriteLine("unknown command: " + line); break;
 			}
 		}
+	}
+
+	// The player's tap: a touch that begins in the next frame, then that frame.
+	public static void Tap()
+	{
+		EngineHost.Touch();
+		EngineHost.Frame(FrameTime);
+	}
+
+	// The Escape (Android back) key, then a frame.
+	public static void Escape()
+	{
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame(FrameTime);
 	}
 
 	// A click as NGUI delivers it: the OnClick message to the active object of that name, then a frame.

@@ -38,11 +38,7 @@ public abstract class GameTest : IDisposable
 		Host.Click(name);
 	}
 
-	protected static void Tap()
-	{
-		EngineHost.Touch();
-		EngineHost.Frame(Host.FrameTime);
-	}
+	protected static void Tap() => Host.Tap();
 
 	protected static void Play()
 	{

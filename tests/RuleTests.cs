@@ -196,18 +196,16 @@ public class MenuTests : GameTest
 	public void EscapeOpensTheQuitPromptBeforeARunAndReloadsDuringOne()
 	{
 		Play();
-		EngineHost.PressKey(KeyCode.Escape);
-		Wait(Host.FrameTime * 2);
+		Host.Escape();
+		Wait(Host.FrameTime);
 		Assert.False(InputScript.started);
 		Assert.True(Find("Menu"));
-		EngineHost.PressKey(KeyCode.Escape);
-		Wait(Host.FrameTime);
+		Host.Escape();
 		Assert.True(Find("QuitPrompt"));
 		Assert.False(Find("Play"));
 		Click("QuitNo");
 		Assert.True(Find("Play"));
-		EngineHost.PressKey(KeyCode.Escape);
-		Wait(Host.FrameTime);
+		Host.Escape();
 		Click("QuitYes");
 		Assert.True(EngineHost.Quitted);
 	}
