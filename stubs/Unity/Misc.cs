@@ -3,6 +3,7 @@
 // the inspector attributes and UnityEngine.UI.Text. Nothing is drawn or heard: each keeps the state that
 // the game sets, and audio and URLs are written to the log.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -258,7 +259,7 @@ namespace UnityEngine
 
 		// The size is taken from a PNG's header; the image itself stays blank.
 		public Texture2D texture => error is not null ? null : bytes.Length > 24 && bytes[1] == 'P'
-			? new Texture2D(bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19], bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23]) { name = Path.GetFileName(url) }
+			? new Texture2D(BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(20))) { name = Path.GetFileName(url) }
 			: new Texture2D(2, 2) { name = Path.GetFileName(url) };
 	}
 
