@@ -27,7 +27,12 @@ public class AdmobController : MonoBehaviour, AdsInterface
 	public void PlayInterstitial()
 	{
 		if(isInterstitialAvilable)
+		{
 			ad.Show ();
+			// An interstitial is shown once; the next one is created and loaded for the next call.
+			ad = new InterstitialAd(PluginsConfiguration.adMobUnitID);
+			ad.LoadAd (request);
+		}
 	}
 
 	public void PlayVideo()
@@ -37,7 +42,7 @@ public class AdmobController : MonoBehaviour, AdsInterface
 
 	void Awake()
 	{
-		// Created and loaded once in Awake; isInterstitialAvilable reads ad, so it must not be
+		// The first is created and loaded in Awake; isInterstitialAvilable reads ad, so it must not be
 		// used before Awake.
 		ad = new InterstitialAd(PluginsConfiguration.adMobUnitID);
 		request = new AdRequest.Builder ()

@@ -118,6 +118,7 @@ public class FacebookController : SingletonBehaviour<FacebookController>
 	IEnumerator TakeScreenshot(FacebookDelegate<IGraphResult> callback)
 	{
 		yield return new WaitForEndOfFrame();
+		Destroy(sharetex);
 		sharetex = new Texture2D(Screen.width, Screen.height);
 		sharetex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		sharetex.Apply();

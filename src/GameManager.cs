@@ -134,6 +134,8 @@ public class GameManager : SingletonBehaviour<GameManager> {
 	}
 	
 	public void Restart(){
+		// As in Reload: a restart from the pause menu must not leave the new run at timeScale 0.
+		Time.timeScale = 1;
 		PlayerPrefs.SetInt("restart", 1);
 		Application.LoadLevel(0);
 	}

@@ -45,6 +45,10 @@ public class HighScore : SingletonBehaviour<HighScore>
             DestroyImmediate(adfs);
             DestroyImmediate(dfs);
             DestroyImmediate(loginButton);
+            // Rows from an earlier download go too, so each player is listed once when the panel
+            // opens again.
+            for (int i = transform.childCount - 1; i >= 0; i--)
+                DestroyImmediate(transform.GetChild(i).gameObject);
             // The stored best distance is submitted, defaulting to 0 when no score has been saved
             // yet.
             SingletonBehaviour<FacebookController>.instance.SubmitScore(PlayerPrefs.GetInt("Score",0));
@@ -75,10 +79,10 @@ public class HighScore : SingletonBehaviour<HighScore>
             }
 
         }
-        else
+        else if (myScore != null)
         {
             // On failure every placeholder must be visible again, because the success branch is
-            // the only place that hides them.
+            // the only place that hides them; after a success they are destroyed and the rows stay.
             loginButton.SetActive(true);
             myScore.SetActive(true);
             altDefaultScore.SetActive(true);
@@ -110,7 +114,7 @@ public class HighScore : SingletonBehaviour<HighScore>
 
 
     /// <summary>
-    /// Runs each time the panel opens, so a logged-in player's rows are appended again on every
+    /// Runs each time the panel opens, so a logged-in player's rows are downloaded again on every
     /// open.
     /// </summary>
     void OnEnable()

@@ -116,7 +116,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
         // A missing key counts as a new record, so the first run always celebrates.
         if (PlayerPrefs.HasKey("Score"))
         {
-            if (PlayerPrefs.GetInt("Score") < distance)
+            if (PlayerPrefs.GetInt("Score") < (int)distance)
             {
                 SingletonBehaviour<SoundEffectsScript>.instance.PlayCelebration();
                 // Distance is truncated, e.g. 12.9 is stored as 12.
@@ -432,7 +432,8 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
 
 
         //Action based on collisions status
-        if (InputScript.Clicked()&&!colliding)
+        // One air jump until a surface is touched again, which changes the state.
+        if (InputScript.Clicked()&&!colliding&&playerState!=states.doubleJump)
         {
             DoubleJump();
         }

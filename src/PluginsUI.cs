@@ -6,19 +6,22 @@ public class PluginsUI : SingletonBehaviour<PluginsUI>
 
     public UITexture sharedTexture;
 
+    // Kept so OnDestroy can remove them from the events that outlive this scene.
+    System.Action videoFinished, screenshotTaken, moreGamesDownloaded;
+
     // Use this for initialization
     void Awake()
     {
        
         // A finished rewarded video opens the reward popup; the OK button closes it.
-        Plugins.OnVideoFinished += delegate
+        Plugins.OnVideoFinished += videoFinished = delegate
         {
             reward.SetActive(true);
 
         };
 
         // Shows the shared screenshot once it has been taken.
-        FacebookController.ScreenshotTaken += delegate
+        FacebookController.ScreenshotTaken += screenshotTaken = delegate
         {
             Debug.Log(2143);
             sharedTexture.mainTexture = (Texture)SingletonBehaviour<FacebookController>.instance.sharetex;
@@ -71,9 +74,9 @@ public class PluginsUI : SingletonBehaviour<PluginsUI>
         }
 
 
-        // Subscribed on every Awake, so reloads of this scene stack handlers on the same
-        // controller instance.
-        MoreGamesController.instance.OnMoreGamesDownloaded += delegate
+        // Subscribed on every Awake and removed in OnDestroy, so reloads of this scene do not
+        // stack handlers on the same controller instance.
+        MoreGamesController.instance.OnMoreGamesDownloaded += moreGamesDownloaded = delegate
         {
 
             // Unity's null check is false after the button is destroyed, e.g. by a scene change
@@ -85,13 +88,14 @@ public class PluginsUI : SingletonBehaviour<PluginsUI>
                 moreGames.GetComponent<UITexture>().mainTexture = MoreGamesController.instance.gameIcon;
 
 
-            UIEventListener.Get(moreGames).onClick = delegate (GameObject b)
-            {
+            if (moreGames)
+                UIEventListener.Get(moreGames).onClick = delegate (GameObject b)
+                {
 
-                Application.OpenURL(MoreGamesController.instance.link);
+                    Application.OpenURL(MoreGamesController.instance.link);
 
 
-            };
+                };
 
 
 
@@ -102,4 +106,11 @@ public class PluginsUI : SingletonBehaviour<PluginsUI>
 
 
 
+    void OnDestroy()
+    {
+        Plugins.OnVideoFinished -= videoFinished;
+        FacebookController.ScreenshotTaken -= screenshotTaken;
+        if (MoreGamesController.instance)
+            MoreGamesController.instance.OnMoreGamesDownloaded -= moreGamesDownloaded;
+    }
 }

@@ -37,6 +37,8 @@ public class ScorePhotto : SingletonBehaviour<ScorePhotto>
         // it.
         sharetex.width = Screen.width;
         sharetex.height = Screen.height;
+        // The last round's texture is freed before the new one replaces it.
+        Destroy(SingletonBehaviour<FacebookController>.instance.sharetex);
         SingletonBehaviour<FacebookController>.instance.sharetex = new Texture2D(Screen.width, Screen.height);
         // Waits for the end of the frame so reading pixels happens after rendering has finished.
         yield return new WaitForEndOfFrame();

@@ -58,10 +58,11 @@ public class ShopController : SingletonBehaviour<ShopController>
     {
     };
 
-    // Refreshes the skin the shop shows; with none shown yet (a purchase consumed at start) there is nothing to refresh.
+    // Refreshes the skin the shop shows; with none shown (a purchase consumed at start, or a restart that
+    // hides the menu) there is nothing to refresh.
     public System.Action OnConsumed = delegate
     {
-        if (shopIndex != null)
+        if (shopIndex != null && GameObject.Find(shopIndex))
             GameObject.Find(shopIndex).GetComponent<ButtonScript>().OnBought();
     };
 

@@ -73,6 +73,9 @@ public class JobTests : GameTest
 		Tap();
 		Assert.Equal(MovementV2.states.doubleJump, Player.playerState);
 		Assert.Contains("Sound: Jelly", Log);
+		Wait(0.1f);
+		Tap();
+		Assert.Single(Log.Split('\n'), l => l == "Sound: Jelly");
 	}
 
 	[Fact]
@@ -200,6 +203,15 @@ public class JobTests : GameTest
 		Assert.True(Find("Reward"));
 		Click("RewardOk");
 		Assert.False(Find("Reward"));
+		var admob = Find("Plugins").GetComponent<AdmobController>();
+		admob.PlayInterstitial();
+		Assert.True(admob.isInterstitialAvilable);
+		int Handlers() => Plugins.OnVideoFinished.GetInvocationList().Length + FacebookController.ScreenshotTaken.GetInvocationList().Length + MoreGamesController.instance.OnMoreGamesDownloaded.GetInvocationList().Length;
+		int handlers = Handlers();
+		Click("Play");
+		Click("Pause");
+		Click("PauseReload");
+		Assert.Equal(handlers, Handlers());
 	}
 
 	[Fact]
@@ -218,6 +230,11 @@ public class JobTests : GameTest
 		Assert.Equal(new[] { "Bob 1 900", "Ann 2 500" }, rows.Select(r => string.Join(" ", Enumerable.Range(0, 3).Select(i => r.GetChild(i).GetComponent<UILabel>().text))));
 		Assert.Equal("3", rows[0].GetChild(3).GetComponent<UITexture>().mainTexture.name);
 		Assert.Equal(PlayerPrefs.GetInt("Score"), FacebookServer.scores[FacebookServer.PlayerId].score);
+		var board = Find("Leaderboard");
+		board.SetActive(false);
+		board.SetActive(true);
+		Wait(0.1f);
+		Assert.Equal(new[] { "1", "2", "3" }, board.transform.Cast<Transform>().Select(r => r.GetChild(1).GetComponent<UILabel>().text));
 	}
 
 	[Fact]

@@ -189,6 +189,10 @@ public class MenuTests : GameTest
 		Assert.False(Find("99 - Static"));
 		Assert.True(Find("Game"));
 		Assert.False(PlayerPrefs.HasKey("restart"));
+		Click("Pause");
+		GameManager.instance.Restart();
+		Wait(Host.FrameTime);
+		Assert.Equal(1, Time.timeScale);
 		AssertNoExceptions();
 	}
 
@@ -308,6 +312,13 @@ public class ShopTests : GameTest
 		PlayerPrefs.DeleteKey("JellySkin_14");
 		Click("Restore");
 		Assert.Equal(1, PlayerPrefs.GetInt("JellySkin_14"));
+		Click("JellySkin_20");
+		Click("Play");
+		Die();
+		PlayerPrefs.DeleteKey("JellySkin_03");
+		Click("Restart");
+		Wait(Host.FrameTime * 2);
+		Assert.Equal(1, PlayerPrefs.GetInt("JellySkin_03"));
 		AssertNoExceptions();
 	}
 }
