@@ -62,8 +62,9 @@ public class ShopController : SingletonBehaviour<ShopController>
     // hides the menu) there is nothing to refresh.
     public System.Action OnConsumed = delegate
     {
-        if (shopIndex != null && GameObject.Find(shopIndex))
-            GameObject.Find(shopIndex).GetComponent<ButtonScript>().OnBought();
+        GameObject shown = shopIndex == null ? null : GameObject.Find(shopIndex);
+        if (shown)
+            shown.GetComponent<ButtonScript>().OnBought();
     };
 
     private static readonly Dictionary<ShopProductsEnum, ShopProduct> shopProducts = new Dictionary<ShopProductsEnum, ShopProduct>()
