@@ -56,21 +56,21 @@ public class ButtonScript : MonoBehaviour {
 	public void Changer() {
 		ShopController.shopIndex = name;
 
-		SingletonBehaviour<AwesomeGenerator>.instance.pendingWorld = enviro;
+		AwesomeGenerator.instance.pendingWorld = enviro;
 
 		if(!googleUnlock && !actionUnlock){
 			if(name == "JellySkin_03"){
-				SingletonBehaviour<ShopButton>.instance.product = ShopController.ShopProductsEnum.jelly27;
+				ShopButton.instance.product = ShopController.ShopProductsEnum.jelly27;
 			}else{
 				// Maps the button's sibling position to a product, so the first 13 siblings are
 				// left out; reordering buttons changes which product is sold.
-				SingletonBehaviour<ShopButton>.instance.product = (ShopController.ShopProductsEnum)(transform.GetSiblingIndex() - 13);
+				ShopButton.instance.product = (ShopController.ShopProductsEnum)(transform.GetSiblingIndex() - 13);
 			}
 		}
 		// Only buttons with a link hand the url and reward name to UnlockableManager.
 		if(googleUrl.Length != 0){
-			(SingletonBehaviour<UnlockableManager>.instance).url = googleUrl;
-			(SingletonBehaviour<UnlockableManager>.instance).urlreward = name;
+			UnlockableManager.instance.url = googleUrl;
+			UnlockableManager.instance.urlreward = name;
 		}
 		nameLabel.GetComponent<UILabel>().text = visibleName;
 		player.GetComponent<SkinChanger>().currentButton = gameObject;
@@ -85,7 +85,7 @@ public class ButtonScript : MonoBehaviour {
 			buy.SetActive(false);
 			button.SetActive(true);
 			google.SetActive(false);
-			SingletonBehaviour<SoundEffectsScript>.instance.PlaySelect(number);
+			SoundEffectsScript.instance.PlaySelect(number);
 		}
 		else
 		{

@@ -23,7 +23,7 @@ public class CollectableScript : MonoBehaviour {
 			// Pickup radius is 1.5 units; deactivating stops repeat pickups on later frames.
 			if(Vector3.Distance(transform.position, player.position) < 1.5f)
 			{
-				(SingletonBehaviour<SoundEffectsScript>.instance).PlayCoin();
+				SoundEffectsScript.instance.PlayCoin();
 				transform.parent.GetComponent<CoinSpawner>().PlayParticle();
 				// Coins are saved right away, so they stay counted even if the run ends before the
 				// next save.

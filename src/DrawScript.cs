@@ -21,7 +21,7 @@ public class DrawScript : SingletonBehaviour<DrawScript> {
 		// With fewer than 100 coins nothing happens.
 		if(PlayerPrefs.GetInt("Coins")>=100)
 		{
-			(SingletonBehaviour<SoundEffectsScript>.instance).PlayDraw();
+			SoundEffectsScript.instance.PlayDraw();
 			PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") - 100);			
 			
 				random = Random.Range(0, Unlockable.Length);

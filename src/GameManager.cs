@@ -47,7 +47,7 @@ public class GameManager : SingletonBehaviour<GameManager> {
 		if(PlayerPrefs.GetInt("Interstitial", 0) == 1){
 			if(PlayerPrefs.GetInt("Bought", 0) == 0)
 			{
-				SingletonBehaviour<Plugins>.instance.ShowInterstitial();
+				Plugins.instance.ShowInterstitial();
 			}
 			Debug.LogError("reklama");
 			PlayerPrefs.SetInt("Interstitial",0);

@@ -17,13 +17,13 @@ public class HighScore : SingletonBehaviour<HighScore>
         // are removed or restored.
         UIEventListener.Get(loginButton).onClick = delegate (GameObject b)
         {
-            SingletonBehaviour<FacebookController>.instance.GetLeaderboards(DownloadedLeaderboards);
+            FacebookController.instance.GetLeaderboards(DownloadedLeaderboards);
 
         };
 
         UIEventListener.Get(inviteButton).onClick = delegate (GameObject b)
         {
-            SingletonBehaviour<FacebookController>.instance.SendInvite(null);
+            FacebookController.instance.SendInvite(null);
 
         };
 
@@ -51,9 +51,9 @@ public class HighScore : SingletonBehaviour<HighScore>
                 DestroyImmediate(transform.GetChild(i).gameObject);
             // The stored best distance is submitted, defaulting to 0 when no score has been saved
             // yet.
-            SingletonBehaviour<FacebookController>.instance.SubmitScore(PlayerPrefs.GetInt("Score",0));
+            FacebookController.instance.SubmitScore(PlayerPrefs.GetInt("Score",0));
 
-            foreach (var player in SingletonBehaviour<FacebookController>.instance.leaderBoards)
+            foreach (var player in FacebookController.instance.leaderBoards)
             {
                 GameObject newPlayer = Instantiate(hiscorePrefab, transform.position, Quaternion.identity) as GameObject;
                 newPlayer.transform.SetParent(transform);
@@ -98,7 +98,7 @@ public class HighScore : SingletonBehaviour<HighScore>
         if (FB.IsLoggedIn)
         {
 
-            SingletonBehaviour<FacebookController>.instance.GetLeaderboards(DownloadedLeaderboards);
+            FacebookController.instance.GetLeaderboards(DownloadedLeaderboards);
 
         }
         else

@@ -96,7 +96,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
         FlurryController.EndEvent("Game Length");
 
         //Force Mute
-        SingletonBehaviour<SoundManager>.instance.gameObject.GetComponent<AudioLowPassFilter>().enabled = true;
+        SoundManager.instance.gameObject.GetComponent<AudioLowPassFilter>().enabled = true;
 
         coinCount.GetComponent<UILabel>().text = coinCountter + "$";
 
@@ -118,7 +118,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
         {
             if (PlayerPrefs.GetInt("Score") < (int)distance)
             {
-                SingletonBehaviour<SoundEffectsScript>.instance.PlayCelebration();
+                SoundEffectsScript.instance.PlayCelebration();
                 // Distance is truncated, e.g. 12.9 is stored as 12.
                 PlayerPrefs.SetInt("Score", (int)distance);
                 GameObject.Find("BTN_WatchAd").SetActive(false);
@@ -126,7 +126,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
             }
             else
             {
-                SingletonBehaviour<SoundEffectsScript>.instance.PlayDead();
+                SoundEffectsScript.instance.PlayDead();
                 // GameObject.Find only returns active objects, so these buttons must still be
                 // active here or the call throws.
                 GameObject.Find("ICO_NewHighscore").SetActive(false);
@@ -137,7 +137,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
         }
         else
         {
-            SingletonBehaviour<SoundEffectsScript>.instance.PlayCelebration();
+            SoundEffectsScript.instance.PlayCelebration();
 
             PlayerPrefs.SetInt("Score", (int)distance);
             GameObject.Find("BTN_WatchAd").SetActive(false);
@@ -152,7 +152,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
 
         HighScore.instance.score.text = PlayerPrefs.GetInt("Score", (int)distance).ToString();
 
-        SingletonBehaviour<GooglePlayController>.instance.SaveLeadboard(PlayerPrefs.GetInt("Score", (int)distance));
+        GooglePlayController.instance.SaveLeadboard(PlayerPrefs.GetInt("Score", (int)distance));
 
         score.GetComponent<UILabel>().text = ((int)distance).ToString();
         highScore.GetComponent<UILabel>().text = PlayerPrefs.GetInt("Score").ToString();
@@ -239,7 +239,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
 
     public void Jump()
     {
-        SingletonBehaviour<SoundEffectsScript>.instance.PlayUnStick();
+        SoundEffectsScript.instance.PlayUnStick();
         // Vertical speed is zeroed first so every jump reaches the same height whatever the fall
         // speed.
         rigidbody2d.velocity = new Vector2(rigidbody2d.velocity.x, 0);
@@ -252,7 +252,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
 
     public void DoubleJump()
     {
-        SingletonBehaviour<SoundEffectsScript>.instance.PlayJelly();
+        SoundEffectsScript.instance.PlayJelly();
         doubleJumpParticle.Play();
         rigidbody2d.velocity = new Vector2(rigidbody2d.velocity.x, 0);
         // The air jump is 10% stronger, e.g. 550 with jumpForce 500.
@@ -263,7 +263,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
 
     public void LeftWallJump()
     {
-        SingletonBehaviour<SoundEffectsScript>.instance.PlayUnStick();
+        SoundEffectsScript.instance.PlayUnStick();
         jumpParticle.Play();
         // This state is overwritten by wallJump below before the method returns.
         playerState = states.doubleJump;
@@ -276,7 +276,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
 
     public void RightWallJump()
     {
-        SingletonBehaviour<SoundEffectsScript>.instance.PlayUnStick();
+        SoundEffectsScript.instance.PlayUnStick();
         jumpParticle.Play();
         rigidbody2d.velocity = Vector2.zero;
         // Negative dash pushes left, away from a right-hand wall.
@@ -302,7 +302,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
 
     public void Hang()
     {
-        SingletonBehaviour<SoundEffectsScript>.instance.PlayStick();
+        SoundEffectsScript.instance.PlayStick();
         jumpParticleTop.Play();
         stickTimer = 0;
         // Gravity is flipped upward for the whole physics world so the player sticks to the
@@ -313,7 +313,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
 
     public void Fall()
     {
-        SingletonBehaviour<SoundEffectsScript>.instance.PlayUnStick();
+        SoundEffectsScript.instance.PlayUnStick();
         jumpParticleTop.Play();
         Physics2D.gravity = new Vector2(0, -10);
         playerState = states.falling;
@@ -321,7 +321,7 @@ public class MovementV2 : SingletonBehaviour<MovementV2>
 
     public void WallJump()
     {
-        SingletonBehaviour<SoundEffectsScript>.instance.PlayJelly();
+        SoundEffectsScript.instance.PlayJelly();
         rigidbody2d.velocity = Vector2.zero;
         rigidbody2d.AddForce(Vector2.up * jumpForce*1.3f);
         playerState = states.wallSlide;

@@ -24,14 +24,14 @@ public class PluginsUI : SingletonBehaviour<PluginsUI>
         FacebookController.ScreenshotTaken += screenshotTaken = delegate
         {
             Debug.Log(2143);
-            sharedTexture.mainTexture = (Texture)SingletonBehaviour<FacebookController>.instance.sharetex;
+            sharedTexture.mainTexture = FacebookController.instance.sharetex;
         
     };
 
         UIEventListener.Get(ads).onClick = delegate (GameObject b)
         {
 
-            SingletonBehaviour<Plugins>.instance.ShowVideo();
+            Plugins.instance.ShowVideo();
 
 
         };
@@ -39,13 +39,13 @@ public class PluginsUI : SingletonBehaviour<PluginsUI>
 
         UIEventListener.Get(leaderboards).onClick = delegate (GameObject b)
         {
-            SingletonBehaviour<GooglePlayController>.instance.ShowLeaderboards();
+            GooglePlayController.instance.ShowLeaderboards();
 
         };
 
         UIEventListener.Get(restore).onClick = delegate (GameObject b)
         {
-            SingletonBehaviour<ShopController>.instance.RestorePuchases();
+            ShopController.instance.RestorePuchases();
 
         };
 
@@ -60,7 +60,7 @@ public class PluginsUI : SingletonBehaviour<PluginsUI>
         UIEventListener.Get(share).onClick = delegate (GameObject b)
         {
 
-            SingletonBehaviour<FacebookController>.instance.PostScore(null);
+            FacebookController.instance.PostScore(null);
 
 
         };

@@ -38,15 +38,15 @@ public class ScorePhotto : SingletonBehaviour<ScorePhotto>
         sharetex.width = Screen.width;
         sharetex.height = Screen.height;
         // The last round's texture is freed before the new one replaces it.
-        Destroy(SingletonBehaviour<FacebookController>.instance.sharetex);
-        SingletonBehaviour<FacebookController>.instance.sharetex = new Texture2D(Screen.width, Screen.height);
+        Destroy(FacebookController.instance.sharetex);
+        FacebookController.instance.sharetex = new Texture2D(Screen.width, Screen.height);
         // Waits for the end of the frame so reading pixels happens after rendering has finished.
         yield return new WaitForEndOfFrame();
         cam.Render();
         RenderTexture.active = sharetex;
-        SingletonBehaviour<FacebookController>.instance.sharetex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-        SingletonBehaviour<FacebookController>.instance.sharetex.Apply();
-        SingletonBehaviour<PluginsUI>.instance.sharedTexture.mainTexture = SingletonBehaviour<FacebookController>.instance.sharetex;
+        FacebookController.instance.sharetex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        FacebookController.instance.sharetex.Apply();
+        PluginsUI.instance.sharedTexture.mainTexture = FacebookController.instance.sharetex;
         // Clears the active target so later rendering does not go into the share texture.
         RenderTexture.active = null;
     }

@@ -44,7 +44,7 @@ public class SkinChanger : MonoBehaviour
     {
         PlayerPrefs.SetInt("Skin", i);
         // The skin and the pending world are saved together, so one Submit commits both.
-        PlayerPrefs.SetInt("World", (int)SingletonBehaviour<AwesomeGenerator>.instance.pendingWorld);
+        PlayerPrefs.SetInt("World", (int)AwesomeGenerator.instance.pendingWorld);
 
         PlayerPrefs.Save();
     }
@@ -84,7 +84,7 @@ public class SkinChanger : MonoBehaviour
         // least that long.
         i = PlayerPrefs.GetInt("Skin");
 
-        SingletonBehaviour<AwesomeGenerator>.instance.currentWorld = (AwesomeGenerator.Worlds)PlayerPrefs.GetInt("World");
+        AwesomeGenerator.instance.currentWorld = (AwesomeGenerator.Worlds)PlayerPrefs.GetInt("World");
 
         if (prefab != null)
         {
@@ -101,16 +101,16 @@ public class SkinChanger : MonoBehaviour
 
         //photo slo-mo color changer
 
-        SingletonBehaviour<ScorePhotto>.instance.current.mainTexture = SingletonBehaviour<ScorePhotto>.instance.sprites[i];
+        ScorePhotto.instance.current.mainTexture = ScorePhotto.instance.sprites[i];
 
 
         //particle system set color
 
-        SingletonBehaviour<ScorePhotto>.instance.particle.startColor = Colors[i];
-        SingletonBehaviour<ScorePhotto>.instance.particleSmall.startColor = Colors[i];
+        ScorePhotto.instance.particle.startColor = Colors[i];
+        ScorePhotto.instance.particleSmall.startColor = Colors[i];
 
-        SingletonBehaviour<ScorePhotto>.instance.mesh1.material.SetColor("_TintColor", Colors[i]);
-        SingletonBehaviour<ScorePhotto>.instance.mesh2.material.SetColor("_TintColor", Colors[i]);
+        ScorePhotto.instance.mesh1.material.SetColor("_TintColor", Colors[i]);
+        ScorePhotto.instance.mesh2.material.SetColor("_TintColor", Colors[i]);
 
         //Animator get new
 
