@@ -4,11 +4,11 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-// One short test a job of shared/JOBS.md, played through the example host's scene.
+// One short test of each thing the game offers a player, played through the example host's scene.
 public class JobTests : GameTest
 {
 	[Fact]
-	public void J01_PlayStartsARun()
+	public void PlayStartsARun()
 	{
 		Launch();
 		var at = Player.transform.position;
@@ -23,7 +23,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J02_TheRunMovesRightAndScoresDistanceOverFour()
+	public void TheRunMovesRightAndScoresDistanceOverFour()
 	{
 		Play();
 		Wait(2);
@@ -37,7 +37,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J03_FreeMatchingSegmentsMove18AheadWithSpikes()
+	public void FreeMatchingSegmentsMove18AheadWithSpikes()
 	{
 		Play();
 		var placed = AwesomeGenerator.instance.currentPrefab;
@@ -61,7 +61,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J04_TapJumpsOnTheFloorAndAgainInTheAir()
+	public void TapJumpsOnTheFloorAndAgainInTheAir()
 	{
 		Play();
 		Wait(0.2f);
@@ -79,7 +79,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J05_ACoinAddsToTheCoinsAndTheRun()
+	public void ACoinAddsToTheCoinsAndTheRun()
 	{
 		Launch();
 		var coin = Object.FindObjectsOfType<CollectableScript>().First(c => c.name == "Coin(Clone)");
@@ -95,7 +95,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J06_AHazardEndsTheRun()
+	public void AHazardEndsTheRun()
 	{
 		Play();
 		Wait(1);
@@ -118,7 +118,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J07_PauseStopsTimeAndMuteIsRemembered()
+	public void PauseStopsTimeAndMuteIsRemembered()
 	{
 		Play();
 		Click("Pause");
@@ -136,7 +136,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J08_ASkinIsChosenAndWornWithItsWorld()
+	public void ASkinIsChosenAndWornWithItsWorld()
 	{
 		PlayerPrefs.SetInt("JellySkin_10", 1);
 		Launch();
@@ -160,7 +160,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J09_ADrawSpends100CoinsForARandomSkin()
+	public void ADrawSpends100CoinsForARandomSkin()
 	{
 		PlayerPrefs.SetInt("Coins", 150);
 		Launch();
@@ -178,7 +178,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J10_ABuyIsUnpaidUntilTheStoreIsPaid()
+	public void ABuyIsUnpaidUntilTheStoreIsPaid()
 	{
 		Launch();
 		string id = ShopController.instance.GetProductId(ShopController.ShopProductsEnum.jelly07);
@@ -195,7 +195,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J11_AFinishedVideoOpensTheReward()
+	public void AFinishedVideoOpensTheReward()
 	{
 		Launch();
 		Click("BTN_Video");
@@ -215,7 +215,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J12_LoggingInFillsTheFriendsLeaderboard()
+	public void LoggingInFillsTheFriendsLeaderboard()
 	{
 		FacebookServer.AddScore("2", "Ann", 500);
 		FacebookServer.AddScore("3", "Bob", 900);
@@ -238,7 +238,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J13_GameOverPhotographsTheBestScore()
+	public void GameOverPhotographsTheBestScore()
 	{
 		Play();
 		Die();
@@ -249,7 +249,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J14_TheLeaderboardShowsTheScoreSentAtGameOver()
+	public void TheLeaderboardShowsTheScoreSentAtGameOver()
 	{
 		Play();
 		Die();
@@ -259,7 +259,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J15_TheMoreGamesButtonOpensTheFeedsGame()
+	public void TheMoreGamesButtonOpensTheFeedsGame()
 	{
 		Launch();
 		Wait(0.1f);
@@ -270,7 +270,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J16_TheRatePromptOpensTheStore()
+	public void TheRatePromptOpensTheStore()
 	{
 		Play();
 		Die();
@@ -280,7 +280,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J17_NotificationsAreScheduledAndCancelled()
+	public void NotificationsAreScheduledAndCancelled()
 	{
 		Launch();
 		Click("Notify");
@@ -290,7 +290,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J18_AnalyticsSessionHasTheDeviceAsUser()
+	public void AnalyticsSessionHasTheDeviceAsUser()
 	{
 		Launch();
 		Assert.Equal(PluginsConfiguration.flurryAppID, FlurryAnalytics.apiKey);
@@ -302,7 +302,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J19_ALinkUnlocksItsSkin()
+	public void ALinkUnlocksItsSkin()
 	{
 		Launch();
 		Click("JellySkin_05");
@@ -313,7 +313,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J20_ScreenHelpersFollowTimeCornersAndPrefs()
+	public void ScreenHelpersFollowTimeCornersAndPrefs()
 	{
 		PlayerPrefs.SetInt("Score", 12);
 		Launch();

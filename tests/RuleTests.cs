@@ -4,7 +4,7 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-// The rules, branches and error paths that the jobs rest on.
+// The rules, branches and error paths beneath what a player does.
 public class ControlTests : GameTest
 {
 	[Fact]
