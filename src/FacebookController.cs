@@ -71,9 +71,8 @@ public class FacebookController : SingletonBehaviour<FacebookController>
 					leaderBoards.Add(new LeaderboardEntry { id = (string)user["id"], name = (string)user["name"], score = System.Convert.ToInt32(data["score"]) });
 				}
 				leaderBoards.Sort((a, b) => b.score.CompareTo(a.score));
-				foreach (LeaderboardEntry entry in leaderBoards)
+				foreach (LeaderboardEntry player in leaderBoards)
 				{
-					LeaderboardEntry player = entry;
 					FB.API("/" + player.id + "/picture?type=square", HttpMethod.GET, delegate (IGraphResult picture)
 					{
 						if (picture.Texture != null)
